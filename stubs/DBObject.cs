@@ -25,7 +25,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 		//A named value, as the Properties palette shows it.
 		public object this[string name]
 		{
-			get { return m_values[name]; }
 			set { m_values[name] = value; }
 		}
 

@@ -1,5 +1,4 @@
 // A stand-in for AutoCAD, the host: the UI bindings the ribbon reads, and the selection.
-using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Autodesk.AutoCAD.ApplicationServices;
