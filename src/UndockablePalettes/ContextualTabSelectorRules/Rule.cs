@@ -22,13 +22,13 @@ namespace Autodesk.AutoCAD.Ribbon
 		#endregion
 
 		#region Constructor
-		public Rule(string id, string displayName, bool isModal, string theme, int trigger)
+		public Rule(string id, string displayName, bool isModal, string theme, TriggerCondition trigger)
 		{
 			m_id = id;
 			m_displayName = displayName;
 			m_isModal = isModal;
 			m_theme = theme;
-			m_trigger = (TriggerCondition)trigger;
+			m_trigger = trigger;
 		}
 		#endregion
 
