@@ -567,7 +567,7 @@ namespace Autodesk.AutoCAD.Ribbon
 		private bool AcGeoCoordSysAssigned()
 		{
 			return !String.IsNullOrEmpty((string)SystemVariables["CGEOCS"].Value) &&
-				(bool)Autodesk.AutoCAD.ApplicationServices.Application.UIBindings.GeoData.IsGeoCsSupported;
+				Autodesk.AutoCAD.ApplicationServices.Application.UIBindings.GeoData.IsGeoCsSupported;
 		}
 
 		private bool AcGeoMapImageSelected()
